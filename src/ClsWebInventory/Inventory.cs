@@ -105,6 +105,18 @@ namespace ClsWebInventory
             return true;
         }
 
+        /// <summary>The materials whose code or name holds the search text.</summary>
+        public bool Material_SearchMaterial(string searchText, ref List<ListMaterialDetail_Data> objList, ref string resultText)
+        {
+            string search = MySqlHelper.EscapeString(searchText ?? "");
+            DataTable dtbl = objDB.List("SELECT materialid, materialcode, materialname FROM materials WHERE materialcode LIKE '%" + search + "%' OR materialname LIKE '%" + search + "%' ORDER BY materialcode", objCnn);
+            foreach (DataRow dr in dtbl.Rows)
+            {
+                objList.Add(new ListMaterialDetail_Data { MaterialID = Convert.ToInt32(dr["materialid"]), MaterialCode = Convert.ToString(dr["materialcode"]), MaterialName = Convert.ToString(dr["materialname"]) });
+            }
+            return true;
+        }
+
         public List<MaterialUnitForDocDetail_Data> GetMaterialUnitNameForAddUpdateDocDetail(DocumentTemplate_Data docData, int editDocDetailID, int materialID, bool isSmallUnit, int shopID)
         {
             List<MaterialUnitForDocDetail_Data> objList = new List<MaterialUnitForDocDetail_Data>();
@@ -168,6 +180,27 @@ namespace ClsWebInventory
             objDB.sqlExecute("UPDATE documenttemplate SET templatestatus=" + (int)DocumentTemplate_Data.Status.Cancelled + ", cancelstaffid=" + staffID +
                              ", canceldate=NOW() WHERE templateid=" + docData.TemplateID + " AND templateshopid=" + docData.TemplateShopID, objCnn);
             return Template_LoadTemplateDetail(docData.TemplateID, docData.TemplateShopID, 0, 0, ref docData, ref resultText);
+        }
+
+        /// <summary>This shop's templates whose code or name holds the search text, without their lines.</summary>
+        public bool Template_SearchTemplate(string searchText, ref List<DocumentTemplate_Data> objList, ref string resultText)
+        {
+            string search = MySqlHelper.EscapeString(searchText ?? "");
+            DataTable dtbl = objDB.List("SELECT templateid, documenttypeid, templatecode, templatename, templatestatus FROM documenttemplate WHERE templateshopid=" + shopID +
+                                        " AND (templatecode LIKE '%" + search + "%' OR templatename LIKE '%" + search + "%') ORDER BY templateid", objCnn);
+            foreach (DataRow dr in dtbl.Rows)
+            {
+                objList.Add(new DocumentTemplate_Data
+                {
+                    TemplateID = Convert.ToInt32(dr["templateid"]),
+                    TemplateShopID = shopID,
+                    DocumentType = Convert.ToInt32(dr["documenttypeid"]),
+                    TemplateCode = Convert.ToString(dr["templatecode"]),
+                    TemplateName = Convert.ToString(dr["templatename"]),
+                    TemplateStatus = Convert.ToInt32(dr["templatestatus"])
+                });
+            }
+            return true;
         }
 
         /// <summary>Loads the template with its lines and totals; docData is always set, a new one when there is nothing to load.</summary>
