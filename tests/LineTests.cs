@@ -106,9 +106,9 @@ public class LineTests
         Assert.Equal("500.00", page.Text("lbTotal"));
         Assert.DoesNotContain("display:none", page.Tag("trEdit"));
 
-        page.Post("btnSaveMaterial", ("txtPricePerUnit", "240"));
+        page.Post("btnSaveMaterial", ("txtAmount", "3"), ("txtPricePerUnit", "240"));
         Assert.Contains("Action=2&DocumentID=9205&", page.Url);
-        Assert.Equal("240.0000\t480.0000\tSUP-RICE", PageClient.Sql("SELECT priceperunit, netprice, suppliermaterialcode FROM documenttemplatedetail WHERE templateid=9205 AND templatedetailid=1;"));
+        Assert.Equal("3.0000\t240.0000\t720.0000\tSUP-RICE", PageClient.Sql("SELECT amount, priceperunit, netprice, suppliermaterialcode FROM documenttemplatedetail WHERE templateid=9205 AND templatedetailid=1;"));
 
         page.Get(link).Post("btnCancelMaterial", ("txtPricePerUnit", "1"));
         Assert.Contains("Action=2&DocumentID=9205&", page.Url);

@@ -165,14 +165,21 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 		GetDefaultVAT();
 	}
 
+	// Only on their own postback: a button clicked after a change saves what was typed.
 	protected void txtAmount_TextChanged(object sender, EventArgs e)
 	{
-		SetMaterialInControl(FocusControl.Amount, txtCode.Text, false);
+		if (Request.Form["__EVENTTARGET"] == txtAmount.UniqueID)
+		{
+			SetMaterialInControl(FocusControl.Amount, txtCode.Text, false);
+		}
 	}
 
 	protected void ddlUnit_SelectedIndexChanged(object sender, EventArgs e)
 	{
-		SetMaterialInControl(FocusControl.Unit, txtCode.Text, false);
+		if (Request.Form["__EVENTTARGET"] == ddlUnit.UniqueID)
+		{
+			SetMaterialInControl(FocusControl.Unit, txtCode.Text, false);
+		}
 	}
 
 	protected void btnDelete_ServerClick(object sender, EventArgs e)
