@@ -99,13 +99,21 @@
                     <button id="btnDelete" runat="server" onserverclick="btnDelete_ServerClick">Delete</button>
                 </td>
             </tr>
-            <tr id="trSubTotal" runat="server"><td colspan="10" style="text-align:right;">Sub total</td><td><asp:Label ID="lbSubTotal" runat="server" /></td><td colspan="4"></td></tr>
-            <tr id="trDiscount" runat="server"><td colspan="10" style="text-align:right;">Discount</td><td><asp:Label ID="lbDiscount" runat="server" /></td><td colspan="4"></td></tr>
-            <tr id="trNetPrice" runat="server"><td colspan="10" style="text-align:right;">Net price</td><td><asp:Label ID="lbNetPrice" runat="server" /></td><td colspan="4"></td></tr>
-            <tr id="trTotalVAT" runat="server"><td colspan="10" style="text-align:right;">VAT</td><td><asp:Label ID="lbTotalVAT" runat="server" /></td><td colspan="4"></td></tr>
-            <tr id="trGrandTotal" runat="server"><td colspan="10" style="text-align:right;">Grand total</td><td><asp:Label ID="lbGrandTotal" runat="server" /></td><td colspan="4"></td></tr>
+            <%-- The open line's figure rows: ShowReport keeps them hidden on this page; the template's totals are below. --%>
+            <tr id="trSubTotal" runat="server"><td colspan="15"></td></tr>
+            <tr id="trDiscount" runat="server"><td colspan="15"></td></tr>
+            <tr id="trNetPrice" runat="server"><td colspan="15"></td></tr>
+            <tr id="trTotalVAT" runat="server"><td colspan="15"></td></tr>
+            <tr id="trGrandTotal" runat="server"><td colspan="15"></td></tr>
         </tbody>
         <asp:Literal ID="ft" runat="server" />
+    </table>
+    <table style="margin-top: 8px;">
+        <tr><td>Sub total</td><td style="text-align:right;"><asp:Label ID="lbSubTotal" runat="server" /></td></tr>
+        <tr><td>Discount</td><td style="text-align:right;"><asp:Label ID="lbDiscount" runat="server" /></td></tr>
+        <tr><td>Net price</td><td style="text-align:right;"><asp:Label ID="lbNetPrice" runat="server" /></td></tr>
+        <tr><td>VAT</td><td style="text-align:right;"><asp:Label ID="lbTotalVAT" runat="server" /></td></tr>
+        <tr><td>Grand total</td><td style="text-align:right;"><asp:Label ID="lbGrandTotal" runat="server" /></td></tr>
     </table>
 </form>
 <script>
