@@ -16,7 +16,6 @@ namespace ClsWebInventory
         private MySqlConnection objCnn;
         private int shopID;
         private int staffID;
-        private int langID;
         private decimal vatPercent;
         public bool StaffCanPODocument;
         public bool StaffCanApproveDocument;
@@ -28,7 +27,6 @@ namespace ClsWebInventory
             this.objCnn = objCnn;
             this.shopID = shopID;
             this.staffID = staffID;
-            this.langID = langID;
             this.vatPercent = Convert.ToDecimal(ConfigurationManager.AppSettings["VATPercent"], CultureInfo.InvariantCulture);
             DataTable dtbl = objDB.List("SELECT * FROM staffs WHERE staffid=" + staffID, objCnn);
             if (dtbl.Rows.Count > 0)
