@@ -71,6 +71,19 @@ public class TemplateTests
         page.Get(Open(9101) + "&StaffID=902&LangID=1");
         Assert.True(page.Disabled("btnAppove"));
         Assert.False(page.Disabled("btnCancelDocment"));
+
+        page.Get(Open(9101) + "&StaffID=901&LangID=2");
+        Assert.Equal("บันทึก", page.Text("lbDocumentStatus"));
+        Assert.Equal("ใบสั่งซื้อ", page.Options("ddlDocumentType")[1]);
+    }
+
+    [Fact]
+    public void UnknownTemplateSaysItIsNotFound()
+    {
+        var page = NewPage().Get(Open(99999) + PageClient.Staff);
+
+        Assert.Equal("Document template not found.", page.Text("msgResponse"));
+        Assert.Equal("-", page.Text("lbDocumentStatus"));
     }
 
     [Fact]
