@@ -84,6 +84,15 @@ public class LineTests
     }
 
     [Fact]
+    public void FirstRowPutsTheNewLineBeforeTheOthers()
+    {
+        var page = OpenApprovedTemplate(9209).Post("txtCode", ("txtCode", "T-SALT"));
+        page.Post("btnSaveMaterial", ("txtAmount", "1"), ("ddlVAT", "0"), ("ddlorder", "10-1"));
+
+        Assert.Equal("903\t10\n901\t20\n902\t30", PageClient.Sql("SELECT productid, TemplateDetailOrdering FROM documenttemplatedetail WHERE templateid=9209 ORDER BY TemplateDetailOrdering, templatedetailid;"));
+    }
+
+    [Fact]
     public void AddLineWithoutPricesStoresAmountAndUnit()
     {
         var page = OpenTemplate(9204, 10, 1).Post("txtCode", ("txtCode", "T-RICE"));
@@ -113,6 +122,19 @@ public class LineTests
         page.Get(link).Post("btnCancelMaterial", ("txtPricePerUnit", "1"));
         Assert.Contains("Action=2&DocumentID=9205&", page.Url);
         Assert.Equal("240.0000", PageClient.Sql("SELECT priceperunit FROM documenttemplatedetail WHERE templateid=9205 AND templatedetailid=1;"));
+    }
+
+    [Fact]
+    public void OpenedLineKeepsTheAmountAndUnitTypedThroughTheirPostbacks()
+    {
+        var page = OpenApprovedTemplate(9210);
+        page.Get(Regex.Match(page.Html, "href=\"(DocumentTemplate_New\\.aspx\\?Action=3&ModeEdit=1&DocDetailID=2&[^\"]*)\"").Groups[1].Value);
+        page.Post("txtAmount", ("txtAmount", "4"));
+        page.Post("ddlUnit", ("ddlUnit", "3"));
+        Assert.Equal(new[] { "4", "3" }, new[] { "txtAmount", "ddlUnit" }.Select(page.Value));
+
+        page.Post("btnSaveMaterial");
+        Assert.Equal("4.0000\t3", PageClient.Sql("SELECT amount, unitid FROM documenttemplatedetail WHERE templateid=9210 AND templatedetailid=2;"));
     }
 
     [Fact]

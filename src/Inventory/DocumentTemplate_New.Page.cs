@@ -165,10 +165,10 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 		GetDefaultVAT();
 	}
 
-	// Only on their own postback: a button clicked after a change saves what was typed.
+	// Only on their own postback, and not in an opened line (ModeEdit re-shows the stored line): a button clicked after a change saves what was typed.
 	protected void txtAmount_TextChanged(object sender, EventArgs e)
 	{
-		if (Request.Form["__EVENTTARGET"] == txtAmount.UniqueID)
+		if (Request.Form["__EVENTTARGET"] == txtAmount.UniqueID && Request.QueryString["ModeEdit"] == null)
 		{
 			SetMaterialInControl(FocusControl.Amount, txtCode.Text, false);
 		}
@@ -176,7 +176,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 
 	protected void ddlUnit_SelectedIndexChanged(object sender, EventArgs e)
 	{
-		if (Request.Form["__EVENTTARGET"] == ddlUnit.UniqueID)
+		if (Request.Form["__EVENTTARGET"] == ddlUnit.UniqueID && Request.QueryString["ModeEdit"] == null)
 		{
 			SetMaterialInControl(FocusControl.Unit, txtCode.Text, false);
 		}

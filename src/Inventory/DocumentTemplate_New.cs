@@ -296,7 +296,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 					if (Operators.CompareString(_tempOrdering[1], Conversions.ToString(1), false) == 0)
 					{
 						//By default
-						intOrdering = 10;
+						intOrdering = 0;
 					}
 					else if (Operators.CompareString(_tempOrdering[1], Conversions.ToString(2), false) == 0)
 					{
@@ -392,7 +392,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 					if (Operators.CompareString(_tempOrdering[1], Conversions.ToString(1), false) == 0)
 					{
 						//By default
-						intOrdering = 10;
+						intOrdering = 0;
 					}
 					else if (Operators.CompareString(_tempOrdering[1], Conversions.ToString(2), false) == 0)
 					{
