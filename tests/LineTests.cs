@@ -56,6 +56,9 @@ public class LineTests
         Assert.Equal("3.00", page.Value("txtAmount"));
         Assert.Equal("2", page.Value("ddlUnit"));
         Assert.Equal("30.00", page.Value("txtPricePerUnit"));
+
+        page.Post("txtAmount", ("txtAmount", ""));
+        Assert.Equal("0.00", page.Value("txtAmount"));
     }
 
     [Fact]

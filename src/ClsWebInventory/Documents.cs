@@ -7,7 +7,7 @@ using POSInventoryPOROModule;
 
 namespace ClsWebInventory
 {
-    /// <summary>1: the document type's lines carry prices (the priced layout); 0: they do not.</summary>
+    /// <summary>The setting's 1 is the priced layout: ShowReport shows the price columns for disable (1) and btnSaveMaterial prices lines for 1; 0 has no prices.</summary>
     public enum enumTemplateUsePriceColumn
     {
         enable = 0,

@@ -115,7 +115,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 			}
 			catch (Exception ex)
 			{
-
+				this.msgResponse.Text = ex.Message;
 			}
 		}
 		else
@@ -448,7 +448,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 		}
 		catch (Exception ex)
 		{
-
+			this.msgResponse.Text = ex.Message;
 		}
 	}
 

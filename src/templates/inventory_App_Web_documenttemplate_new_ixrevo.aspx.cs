@@ -316,7 +316,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                         }
                         else
                         {
-                                SB.Append("<td style=\"text-align:center;\">" + objDocData.TemplateDetailList[iPur].Amount.ToString(formatObject.CurrencyFormat,InvC) + "</td>");
+                                SB.Append("<td style=\"text-align:center;\">" + objDocData.TemplateDetailList[iPur].Amount.ToString(formatObject.MaterialQtyFormat,InvC) + "</td>");
                                 SB.Append("<td style=\"text-align:left;\">" + HttpUtility.HtmlEncode(objDocData.TemplateDetailList[iPur].UnitName) + "</td>");
                                 SB.Append("<td style=\"text-align:center;\"></td>");
                                 thPricePerUnit.Style.Add("display", "none");
@@ -546,7 +546,10 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                         case Inventory_DocumentTemplate_New.FocusControl.Price:
                         case Inventory_DocumentTemplate_New.FocusControl.Discount:
                         case Inventory_DocumentTemplate_New.FocusControl.VAT:
-                            PricePerUnit = Conversions.ToDecimal(txtPricePerUnit.Text);
+                            if (Versioned.IsNumeric(txtPricePerUnit.Text))
+                            {
+                                PricePerUnit = Conversions.ToDecimal(txtPricePerUnit.Text);
+                            }
                             TotalPricePerUnit = objInv.CalculateMaterialTotalPrice(Amount, PricePerUnit, Discount, isDiscount, SearchMaterialType);
                             break;
                         default:

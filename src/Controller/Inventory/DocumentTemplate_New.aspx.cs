@@ -317,7 +317,10 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
             SearchCode = materialCode;
         }
 
-        Amount = Convert.ToDecimal(txtAmount.Text);
+        if (Information.IsNumeric(txtAmount.Text))
+        {
+            Amount = Convert.ToDecimal(txtAmount.Text);
+        }
 
 
         if (LoadNewDocument(Convert.ToInt32(Request.QueryString["DocumentShopID"]),
