@@ -7,11 +7,11 @@ using POSInventoryPOROModule;
 
 namespace ClsWebInventory
 {
-    /// <summary>The setting's 1 is the priced layout: ShowReport shows the price columns for disable (1) and btnSaveMaterial prices lines for 1; 0 has no prices.</summary>
+    /// <summary>The setting's usepricecolumn: enable (1) is the priced layout, disable (0) has no prices.</summary>
     public enum enumTemplateUsePriceColumn
     {
-        enable = 0,
-        disable = 1
+        disable = 0,
+        enable = 1
     }
 
     public class FormatObject

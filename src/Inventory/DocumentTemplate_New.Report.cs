@@ -32,7 +32,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
             ////--- Screen Data ---//
             int DocDetailID = 0;
             string MaterialCode = "";
-            string BarCode = "";
+            string resultText = "";
             int iRecord = 0;
             bool Status = false;
             int SearchUnitID = 0;
@@ -44,8 +44,8 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
             decimal TotalPricePerUnit = 0;
             int EditOrdering = 0;
             string SupplierMaterialCode = "";
-            decimal txtdeliveryCost = 0;
-            decimal txtdeliveryCost2 = 0;
+            decimal deliveryCost = 0;
+            decimal deliveryCost2 = 0;
             //// --- End Screen --- /// 
             if (Conversions.ToDouble(ddlDiscount.SelectedValue) == 2)
             {
@@ -224,11 +224,11 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                         TotalPricePerUnit = Conversions.ToDecimal(objDocData.TemplateDetailList[iPur].MaterialNetPrice.ToString(formatObject.CurrencyFormat,InvC));
                         EditOrdering = objDocData.TemplateDetailList[iPur].DocDetailOrdering;
                         SupplierMaterialCode = objDocData.TemplateDetailList[iPur].SupplierMaterialCode.ToString();
-                        txtdeliveryCost = Conversions.ToDecimal(objDocData.TemplateDetailList[iPur].DeliveryCost.ToString(formatObject.CurrencyFormat, InvC));
-                        txtdeliveryCost2 = Conversions.ToDecimal(objDocData.TemplateDetailList[iPur].DeliveryCost2.ToString(formatObject.CurrencyFormat, InvC));
+                        deliveryCost = Conversions.ToDecimal(objDocData.TemplateDetailList[iPur].DeliveryCost.ToString(formatObject.CurrencyFormat, InvC));
+                        deliveryCost2 = Conversions.ToDecimal(objDocData.TemplateDetailList[iPur].DeliveryCost2.ToString(formatObject.CurrencyFormat, InvC));
                         selectPosition = -1;
                         hdfIndexList.Value = Conversions.ToString(iPur);
-                        if (isUsePrice == (int)enumTemplateUsePriceColumn.disable)
+                        if (isUsePrice == (int)enumTemplateUsePriceColumn.enable)
                         {
                                 thDiscount.Style.Add("display", "none");
                                 thTotal.Style.Add("display", "none");
@@ -283,7 +283,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
 
                         SB.Append(" <td style=\"text-align:left;\">" + HttpUtility.HtmlEncode(objDocData.TemplateDetailList[iPur].SupplierMaterialCode) + "</td>");
                         SB.Append(" <td style=\"text-align:left;\">" + HttpUtility.HtmlEncode(objDocData.TemplateDetailList[iPur].MaterialName) + "</td>");
-                        if (isUsePrice == (int)enumTemplateUsePriceColumn.disable)
+                        if (isUsePrice == (int)enumTemplateUsePriceColumn.enable)
                         {
                                 SB.Append("<td style=\"text-align:center;\">" + objDocData.TemplateDetailList[iPur].Amount.ToString(formatObject.MaterialQtyFormat,InvC) + "</td>");
                                 SB.Append("<td style=\"text-align:right;\">" + objDocData.TemplateDetailList[iPur].PricePerUnit.ToString(formatObject.CurrencyFormat,InvC) + "</td>");
@@ -357,7 +357,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                         SB2.Append("<td style=\"text-align:left;\">" + HttpUtility.HtmlEncode(objDocData.TemplateDetailList[iPur].MaterialCode) + "</td>");
                         SB2.Append(" <td style=\"text-align:left;\">" + HttpUtility.HtmlEncode(objDocData.TemplateDetailList[iPur].SupplierMaterialCode) + "</td>");
                         SB2.Append(" <td style=\"text-align:left;\">" + HttpUtility.HtmlEncode(objDocData.TemplateDetailList[iPur].MaterialName) + "</td>");
-                        if (isUsePrice == (int)enumTemplateUsePriceColumn.disable)
+                        if (isUsePrice == (int)enumTemplateUsePriceColumn.enable)
                         {
                                 SB2.Append("<td style=\"text-align:center;\">" + objDocData.TemplateDetailList[iPur].Amount.ToString(formatObject.MaterialQtyFormat, InvC) + "</td>");
                                 SB2.Append("<td style=\"text-align:right;\">" + objDocData.TemplateDetailList[iPur].PricePerUnit.ToString(formatObject.CurrencyFormat,InvC) + "</td>");
@@ -417,7 +417,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
             }
             else
             {
-                if (isUsePrice == (int)enumTemplateUsePriceColumn.disable)
+                if (isUsePrice == (int)enumTemplateUsePriceColumn.enable)
                 {
                         thDiscount.Style.Add("display", "none");
                         thTotal.Style.Add("display", "none");
@@ -467,7 +467,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
             SB3 = new StringBuilder();
             SB3.Append("<tfoot>");
             SB3.Append("<tr style=\"height:25px;\">");
-            if (isUsePrice == (int)enumTemplateUsePriceColumn.disable)
+            if (isUsePrice == (int)enumTemplateUsePriceColumn.enable)
             {
                     SB3.Append("<td colspan=\"16\">");
             }
@@ -517,7 +517,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                 {
                     ddlorder.SelectedValue = Request.QueryString["DocDetailOrdering"];
                 }
-                List<ListMaterialDetail_Data> material_list = SearchMaterialByCodeAndName(docData, MaterialCode, ref BarCode);
+                List<ListMaterialDetail_Data> material_list = SearchMaterialByCodeAndName(docData, MaterialCode, ref resultText);
                 if (material_list.Count > 0)
                 {
                     btnSaveMaterial.Disabled = false;
@@ -537,8 +537,8 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                     txtDiscount.Text = Discount.ToString(formatObject.CurrencyFormat,InvC);
                     ddlVAT.SelectedValue = Conversions.ToString(SearchMaterialType);
                     txtOrder.Text = Conversions.ToString(EditOrdering);
-                    txtDeliveryCost.Text = Conversions.ToString(txtdeliveryCost);
-                    txtDeliveryCost2.Text = Conversions.ToString(txtdeliveryCost2);
+                    txtDeliveryCost.Text = Conversions.ToString(deliveryCost);
+                    txtDeliveryCost2.Text = Conversions.ToString(deliveryCost2);
 
                     switch (actionBy)
                     {
@@ -597,7 +597,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
             }
             else if (Request.QueryString["selMaterial"] != null & actionBy == Inventory_DocumentTemplate_New.FocusControl.Initail)
             {
-                List<ListMaterialDetail_Data> material_list = SearchMaterialByCodeAndName(docData, Request.QueryString["MaterialCode"], ref BarCode);
+                List<ListMaterialDetail_Data> material_list = SearchMaterialByCodeAndName(docData, Request.QueryString["MaterialCode"], ref resultText);
                 if (material_list.Count > 0)
                 {
                     btnSaveMaterial.Disabled = false;

@@ -273,13 +273,13 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 
 	protected void btnSaveMaterial_ServerClick(System.Object sender, System.EventArgs e)
 	{
-		int docType = ClsWebInventory.Documents.IsDocumentTemplateUsePriceColumn(objDB, objCnn, this.langID, Conversions.ToInteger(this.ddlDocumentType.SelectedValue));
+		int isUsePrice = ClsWebInventory.Documents.IsDocumentTemplateUsePriceColumn(objDB, objCnn, this.langID, Conversions.ToInteger(this.ddlDocumentType.SelectedValue));
 
 		try
 		{
 			if (checkConHQ)
 			{
-					int condition = docType;
+					int condition = isUsePrice;
 					if (condition == 1)
 					{
 					//ใบสั่งซื้อ
