@@ -23,7 +23,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 
         switch (docData.TemplateStatus)
         {
-            case 0: //Create
+            case (int)DocumentTemplate_Data.Status.New: //Create
                 {
                     btnCreateDocument.Disabled = false;
                     btnSeachDocument.Disabled = false;
@@ -62,7 +62,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
                     }
                     
                     btnSeachDocument.Disabled = false;
-                    btnSave.Disabled = true; ;
+                    btnSave.Disabled = true;
                     btnAppove.Disabled = true;
                     btnCancelDocment.Disabled = true;
                     btnPrint.Disabled = true;
@@ -85,7 +85,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
                     ddlvendorvattype.Enabled = false;
                 }
                 break;
-            case 1: //Save 
+            case (int)DocumentTemplate_Data.Status.Saved: //Save 
                 {
                     btnCreateDocument.Style.Add("display", "none");
                     btnSeachDocument.Disabled = false;
@@ -113,7 +113,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
                     btnApplyToShop.Disabled = false;
                 }
                 break;
-            case 2://Approve
+            case (int)Document_Data.Status.Approved://Approve
             case 3://Create Document Change Status
             case 4:
             case 99: //Create Form ด้วย Excel
@@ -183,7 +183,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
         else
         {
             this.ddlUnit.Items.Insert(0, "--");
-            this.ddlUnit.Items[0].Value = Convert.ToString(-1);
+            this.ddlUnit.Items[0].Value = "-1";
         }//end If
 
         // Select Unit and Set to Textbox
@@ -256,7 +256,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
                     {
                         if (objMatList[0].AddUnitLargeID > 0)
                         {
-                            defaultUnitID = (objMatList[0].AddUnitLargeID);
+                            defaultUnitID = objMatList[0].AddUnitLargeID;
                         }
                         else
                         {
@@ -629,9 +629,9 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
         }
 
         ddlDocumentType.Items.Insert(0, "Select:");
-        ddlDocumentType.Items[0].Value = Convert.ToString(0);
+        ddlDocumentType.Items[0].Value = "0";
 
-        if (Convert.ToDouble(Request.QueryString["Action"]) == 2)
+        if (Convert.ToDouble(Request.QueryString["Action"]) == EditDocMode)
         {
             this.ddlDocumentType.SelectedValue = Request.QueryString["DocumentTypeID"];
         }

@@ -19,7 +19,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
             return HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(value)));
         }
 
-  public void ShowReport(POSInventoryPOROModule.DocumentTemplate_Data objDocData,Inventory_DocumentTemplate_New.FocusControl actionBy)
+  public void ShowReport(POSInventoryPOROModule.DocumentTemplate_Data objDocData,FocusControl actionBy)
         {
             //-- html ---//
             string bgcolor = "";
@@ -87,8 +87,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                 ddlVendor.SelectedValue = Conversions.ToString(objDocData.VendorID);
                 GetDefaultVAT();
             }
-            int isUsePrice = 0;
-            isUsePrice = Documents.IsDocumentTemplateUsePriceColumn(objDB, objCnn, langID, objDocData.DocumentType);
+            int isUsePrice = Documents.IsDocumentTemplateUsePriceColumn(objDB, objCnn, langID, objDocData.DocumentType);
             UsePriceSetting.Value = Conversions.ToString(isUsePrice);
 
             txtTemplateName.Text = objDocData.TemplateName;
@@ -99,11 +98,11 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
             {
                 ddlDocumentType.SelectedValue = Conversions.ToString(objDocData.DocumentType);
             }
-            if (DateTime.Compare(objDocData.FromDate, DateTime.MinValue) < 0 | DateTime.Compare(objDocData.FromDate, DateTime.MinValue) == 0)
+            if (objDocData.FromDate <= DateTime.MinValue)
             {
-                RdoFromDate_DdlDay.SelectedValue = Conversions.ToString(-1);
-                RdoFromDate_DdlMonth.SelectedValue = Conversions.ToString(-1);
-                RdoFromDate_DdlYear.SelectedValue = Conversions.ToString(-1);
+                RdoFromDate_DdlDay.SelectedValue = "-1";
+                RdoFromDate_DdlMonth.SelectedValue = "-1";
+                RdoFromDate_DdlYear.SelectedValue = "-1";
             }
             else
             {
@@ -111,11 +110,11 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                 RdoFromDate_DdlMonth.SelectedValue = Conversions.ToString(objDocData.FromDate.Month);
                 RdoFromDate_DdlYear.SelectedValue = Conversions.ToString((objDocData.FromDate.Year == 2000) ? DateAndTime.Now.Year : objDocData.FromDate.Year);
             }
-            if (objDocData.ToDate.Year >= 9999 | DateTime.Compare(objDocData.ToDate, DateTime.MinValue) == 0)
+            if (objDocData.ToDate.Year >= 9999 | objDocData.ToDate == DateTime.MinValue)
             {
-                RdoToDate_DdlDay.SelectedValue = Conversions.ToString(-1);
-                RdoToDate_DdlMonth.SelectedValue = Conversions.ToString(-1);
-                RdoToDate_DdlYear.SelectedValue = Conversions.ToString(-1);
+                RdoToDate_DdlDay.SelectedValue = "-1";
+                RdoToDate_DdlMonth.SelectedValue = "-1";
+                RdoToDate_DdlYear.SelectedValue = "-1";
             }
             else
             {
@@ -171,7 +170,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
 
             ddlorder.Items.Clear();
             ddlorder.Items.Insert(0, txtRow1);
-            ddlorder.Items[0].Value = Conversions.ToString(10) + "-" + Conversions.ToString(1);
+            ddlorder.Items[0].Value = "10-1";
 
             if (objDocData.TemplateDetailList.Count > 0)
             {
@@ -179,19 +178,19 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                 for (int i = 0; i <= (objDocData.TemplateDetailList.Count - 1); i++)
                 {
                     ddlorder.Items.Insert(i + 1, txtRow3 + Conversions.ToString(i + 1) + "-" + Conversions.ToString(i + 2));
-                    ddlorder.Items[i + 1].Value = Conversions.ToString((i + 2) * 10) + "-" + Conversions.ToString(2) + "-" + Conversions.ToString(objDocData.TemplateDetailList[i].DocDetailOrdering);
+                    ddlorder.Items[i + 1].Value = Conversions.ToString((i + 2) * 10) + "-2-" + Conversions.ToString(objDocData.TemplateDetailList[i].DocDetailOrdering);
                 }
                 ddlorder.Items.Insert((objDocData.TemplateDetailList.Count + 1), txtRow2);
-                ddlorder.Items[(objDocData.TemplateDetailList.Count + 1)].Value = Conversions.ToString((objDocData.TemplateDetailList.Count + 2) * 10) + "-" + Conversions.ToString(3);
+                ddlorder.Items[(objDocData.TemplateDetailList.Count + 1)].Value = Conversions.ToString((objDocData.TemplateDetailList.Count + 2) * 10) + "-3";
 
-                ddlorder.SelectedValue = Conversions.ToString((objDocData.TemplateDetailList.Count + 2) * 10) + "-" + Conversions.ToString(3);
+                ddlorder.SelectedValue = Conversions.ToString((objDocData.TemplateDetailList.Count + 2) * 10) + "-3";
 
                 /// For edit
                 if (Request.QueryString["selMaterial"] != null)
                 {
                     switch (actionBy)
                     {
-                        case Inventory_DocumentTemplate_New.FocusControl.Initail:
+                        case FocusControl.Initail:
                             DocDetailID = -1;
                             break;
                         default:
@@ -223,7 +222,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                         Discount = Conversions.ToDecimal(objDocData.TemplateDetailList[iPur].MaterialDiscount.ToString(formatObject.CurrencyFormat,InvC));
                         TotalPricePerUnit = Conversions.ToDecimal(objDocData.TemplateDetailList[iPur].MaterialNetPrice.ToString(formatObject.CurrencyFormat,InvC));
                         EditOrdering = objDocData.TemplateDetailList[iPur].DocDetailOrdering;
-                        SupplierMaterialCode = objDocData.TemplateDetailList[iPur].SupplierMaterialCode.ToString();
+                        SupplierMaterialCode = objDocData.TemplateDetailList[iPur].SupplierMaterialCode;
                         deliveryCost = Conversions.ToDecimal(objDocData.TemplateDetailList[iPur].DeliveryCost.ToString(formatObject.CurrencyFormat, InvC));
                         deliveryCost2 = Conversions.ToDecimal(objDocData.TemplateDetailList[iPur].DeliveryCost2.ToString(formatObject.CurrencyFormat, InvC));
                         selectPosition = -1;
@@ -274,7 +273,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
 
                         if (objDocData.TemplateStatus == (int)Document_Data.Status.Approved)
                         {
-                            SB.Append("<td style=\"text-align:left;\"><a href=\"DocumentTemplate_New.aspx?Action=" + EditDocModeAndNotEdit + "&ModeEdit=1&DocDetailID=" + Conversions.ToString(objDocData.TemplateDetailList[iPur].DocDetailID) + "&DocumentID=" + HttpUtility.UrlEncode(hdfDocumentID.Value) + "&DocumentShopID=" + HttpUtility.UrlEncode(hdfDocumentShopID.Value) + "&DocDetailOrdering=" + Conversions.ToString((iPur + 2) * 10) + "-" + Conversions.ToString(2) + "-" + Conversions.ToString(objDocData.TemplateDetailList[iPur].DocDetailOrdering) + pms_url + "\">" + HttpUtility.HtmlEncode(objDocData.TemplateDetailList[iPur].MaterialCode) + "</a></td>");
+                            SB.Append("<td style=\"text-align:left;\"><a href=\"DocumentTemplate_New.aspx?Action=" + EditDocModeAndNotEdit + "&ModeEdit=1&DocDetailID=" + Conversions.ToString(objDocData.TemplateDetailList[iPur].DocDetailID) + "&DocumentID=" + HttpUtility.UrlEncode(hdfDocumentID.Value) + "&DocumentShopID=" + HttpUtility.UrlEncode(hdfDocumentShopID.Value) + "&DocDetailOrdering=" + Conversions.ToString((iPur + 2) * 10) + "-2-" + Conversions.ToString(objDocData.TemplateDetailList[iPur].DocDetailOrdering) + pms_url + "\">" + HttpUtility.HtmlEncode(objDocData.TemplateDetailList[iPur].MaterialCode) + "</a></td>");
                         }
                         else
                         {
@@ -529,7 +528,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                     txtDiscount.Text = Discount.ToString(formatObject.CurrencyFormat,InvC);
 
                     ///// Render ///
-                    UnitName(docData, Inventory_DocumentTemplate_New.FocusControl.Price, DocDetailID, material_list[0].MaterialID, SearchUnitID, Conversions.ToInteger(Request.QueryString["DocumentShopID"]));
+                    UnitName(docData, FocusControl.Price, DocDetailID, material_list[0].MaterialID, SearchUnitID, Conversions.ToInteger(Request.QueryString["DocumentShopID"]));
 
                     //// -- End -- ///
 
@@ -542,10 +541,10 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
 
                     switch (actionBy)
                     {
-                        case Inventory_DocumentTemplate_New.FocusControl.Amount:
-                        case Inventory_DocumentTemplate_New.FocusControl.Price:
-                        case Inventory_DocumentTemplate_New.FocusControl.Discount:
-                        case Inventory_DocumentTemplate_New.FocusControl.VAT:
+                        case FocusControl.Amount:
+                        case FocusControl.Price:
+                        case FocusControl.Discount:
+                        case FocusControl.VAT:
                             if (Versioned.IsNumeric(txtPricePerUnit.Text))
                             {
                                 PricePerUnit = Conversions.ToDecimal(txtPricePerUnit.Text);
@@ -564,19 +563,19 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
 
                 switch (actionBy)
                 {
-                    case Inventory_DocumentTemplate_New.FocusControl.Amount:
+                    case FocusControl.Amount:
                         txtPricePerUnit.Focus();
                         break;
-                    case Inventory_DocumentTemplate_New.FocusControl.Price:
+                    case FocusControl.Price:
                         txtDiscount.Focus();
                         break;
-                    case Inventory_DocumentTemplate_New.FocusControl.Discount:
+                    case FocusControl.Discount:
                         ddlDiscount.Focus();
                         break;
-                    case Inventory_DocumentTemplate_New.FocusControl.isDiscount:
+                    case FocusControl.isDiscount:
                         ddlVAT.Focus();
                         break;
-                    case Inventory_DocumentTemplate_New.FocusControl.VAT:
+                    case FocusControl.VAT:
                         if (Request.QueryString["Action"] != null)
                         {
                             if (Conversions.ToDouble(Request.QueryString["Action"]) == EditDocMode)
@@ -589,13 +588,13 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                             }
                         }
                         break;
-                    case Inventory_DocumentTemplate_New.FocusControl.Unit:
+                    case FocusControl.Unit:
                         txtDiscount.Focus();
                         break;
                 }
 
             }
-            else if (Request.QueryString["selMaterial"] != null & actionBy == Inventory_DocumentTemplate_New.FocusControl.Initail)
+            else if (Request.QueryString["selMaterial"] != null & actionBy == FocusControl.Initail)
             {
                 List<ListMaterialDetail_Data> material_list = SearchMaterialByCodeAndName(docData, Request.QueryString["MaterialCode"], ref resultText);
                 if (material_list.Count > 0)
@@ -610,7 +609,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                     ddlVAT.SelectedValue = Conversions.ToString(material_list[0].MaterialTaxType);
 
                     ///// For Unit Name ///
-                    UnitName(docData, Inventory_DocumentTemplate_New.FocusControl.Code, DocDetailID, material_list[0].MaterialID, -1, Conversions.ToInteger(Request.QueryString["DocumentShopID"]));
+                    UnitName(docData, FocusControl.Code, DocDetailID, material_list[0].MaterialID, -1, Conversions.ToInteger(Request.QueryString["DocumentShopID"]));
                     //// -- End -- ///
 
                     txtOrder.Text = Zero.ToString(formatObject.QtyFormat,InvC);
@@ -638,7 +637,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                     txtCode.Focus();
                     txtDiscount.Text = Zero.ToString(formatObject.CurrencyFormat,InvC);
                     ///// For Unit Name ///
-                    UnitName(docData, Inventory_DocumentTemplate_New.FocusControl.Code, -1, 0, -1, Conversions.ToInteger(Request.QueryString["DocumentShopID"]));
+                    UnitName(docData, FocusControl.Code, -1, 0, -1, Conversions.ToInteger(Request.QueryString["DocumentShopID"]));
                     //// -- End -- ///
 
                     lbTotal.Text = "";
@@ -653,19 +652,19 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
             {
                 switch (actionBy)
                 {
-                    case Inventory_DocumentTemplate_New.FocusControl.Amount:
+                    case FocusControl.Amount:
                         txtPricePerUnit.Focus();
                         break;
-                    case Inventory_DocumentTemplate_New.FocusControl.Price:
+                    case FocusControl.Price:
                         txtDiscount.Focus();
                         break;
-                    case Inventory_DocumentTemplate_New.FocusControl.Discount:
+                    case FocusControl.Discount:
                         ddlDiscount.Focus();
                         break;
-                    case Inventory_DocumentTemplate_New.FocusControl.isDiscount:
+                    case FocusControl.isDiscount:
                         ddlVAT.Focus();
                         break;
-                    case Inventory_DocumentTemplate_New.FocusControl.VAT:
+                    case FocusControl.VAT:
                         if (Request.QueryString["Action"] != null)
                         {
                             if (Conversions.ToDouble(Request.QueryString["Action"]) == EditDocMode)
@@ -678,7 +677,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page,System.
                             }
                         }
                         break;
-                    case Inventory_DocumentTemplate_New.FocusControl.Unit:
+                    case FocusControl.Unit:
                         txtDiscount.Focus();
                         break;
                 }

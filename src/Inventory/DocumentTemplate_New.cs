@@ -279,8 +279,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 		{
 			if (checkConHQ)
 			{
-					int condition = isUsePrice;
-					if (condition == 1)
+					if (isUsePrice == (int)ClsWebInventory.enumTemplateUsePriceColumn.enable)
 					{
 					//ใบสั่งซื้อ
 					string Response = "";
@@ -293,17 +292,17 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 					decimal dcDeliveryCost2 = 0;
 					var _tempOrdering = this.ddlorder.SelectedValue.Split('-');
 
-					if (Operators.CompareString(_tempOrdering[1], Conversions.ToString(1), false) == 0)
+					if (_tempOrdering[1] == "1")
 					{
 						//By default
 						intOrdering = 0;
 					}
-					else if (Operators.CompareString(_tempOrdering[1], Conversions.ToString(2), false) == 0)
+					else if (_tempOrdering[1] == "2")
 					{
 						//By Description
 						intOrdering = Conversions.ToInteger(_tempOrdering[2]);
 					}
-					else if (Operators.CompareString(_tempOrdering[1], Conversions.ToString(3), false) == 0)
+					else if (_tempOrdering[1] == "3")
 					{
 						//By Code
 						intOrdering = Conversions.ToInteger(Math.Round(Conversions.ToDouble(_tempOrdering[0]) - 10));
@@ -339,7 +338,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 					{
 						dcDeliveryCost2 = Conversions.ToDecimal(this.txtDeliveryCost2.Text);
 					}
-					if (Conversions.ToDouble(Request.QueryString["Action"]) == 2)
+					if (Conversions.ToDouble(Request.QueryString["Action"]) == EditDocMode)
 					{
 						//เป็การ add material
 						if (AddMaterialInDocDetial(Conversions.ToInteger(this.hdfMaterialID.Value), dcAmount, dcPriceOfOnePiece, dcDiscountPrice, dcDiscountPercent, Conversions.ToInteger(this.ddlVAT.SelectedValue), Conversions.ToInteger(this.ddlUnit.SelectedValue), intOrdering, dcDeliveryCost, dcDeliveryCost2, 0, 0, 0, 0, 0, "", "", "", "", "", ref Response))
@@ -356,7 +355,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 							ShowReport(this.docData, FocusControl.Initail);
 						}
 					}
-					else if (Conversions.ToDouble(Request.QueryString["Action"]) == 3)
+					else if (Conversions.ToDouble(Request.QueryString["Action"]) == EditDocModeAndNotEdit)
 					{
 						//เป็การ update material
 						//เนื่องจาก suppliermaterialcode  ต้องไม่เป็น null ถ้าเป็น null จะ error มาก
@@ -389,17 +388,17 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 					int intOrdering = 1;
 					var _tempOrdering = this.ddlorder.SelectedValue.Split('-');
 
-					if (Operators.CompareString(_tempOrdering[1], Conversions.ToString(1), false) == 0)
+					if (_tempOrdering[1] == "1")
 					{
 						//By default
 						intOrdering = 0;
 					}
-					else if (Operators.CompareString(_tempOrdering[1], Conversions.ToString(2), false) == 0)
+					else if (_tempOrdering[1] == "2")
 					{
 						//By Description
 						intOrdering = Conversions.ToInteger(_tempOrdering[2]);
 					}
-					else if (Operators.CompareString(_tempOrdering[1], Conversions.ToString(3), false) == 0)
+					else if (_tempOrdering[1] == "3")
 					{
 						//By Code
 						intOrdering = Conversions.ToInteger(Math.Round(Conversions.ToDouble(_tempOrdering[0]) - 10));
@@ -409,7 +408,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 					{
 						dcAmount = Conversions.ToDecimal(this.txtAmount.Text);
 					}
-					if (Conversions.ToDouble(Request.QueryString["Action"]) == 2)
+					if (Conversions.ToDouble(Request.QueryString["Action"]) == EditDocMode)
 					{
 						//เป็การ add material
 						if (AddMaterialInDocDetial(Conversions.ToInteger(this.hdfMaterialID.Value), dcAmount, Conversions.ToInteger(this.ddlUnit.SelectedValue), intOrdering, ref Response))
@@ -426,7 +425,7 @@ public partial class Inventory_DocumentTemplate_New : System.Web.UI.Page
 							ShowReport(this.docData, FocusControl.Initail);
 						}
 					}
-					else if (Conversions.ToDouble(Request.QueryString["Action"]) == 3)
+					else if (Conversions.ToDouble(Request.QueryString["Action"]) == EditDocModeAndNotEdit)
 					{
 						//เป็การ update material
 						if (UpdateMaterialInDocDetial(Conversions.ToInteger(this.hdfIndexList.Value), Conversions.ToInteger(this.hdfMaterialID.Value), dcAmount, Conversions.ToInteger(this.ddlUnit.SelectedValue), intOrdering, ref Response))
